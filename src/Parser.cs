@@ -1365,6 +1365,8 @@ namespace TalroVel.MiForms.Schema
 			
 			// Attribute groups are collected before any element is walked, because GetAttrs looks
 			// up group references by name in _xAttributeGroups.
+			// A call that found no root left its groups there, so they are dropped first.
+			_xAttributeGroups.Clear();
 			DiscoverAttributeGroups();
 
 			// Clearing here drops the Attribute nodes that DiscoverAttributeGroups just tracked,

@@ -53,11 +53,12 @@ namespace TalroVel.MiForms.Schema.Tests
 		}
 
 		[Fact]
-		public void SameParserGivesSameTreeTwice()
+		public void SameParserGivesSameTreeAfterAMissAndTwice()
 		{
 			Parser xParser = Schemas.Load(Order);
 			string strFresh = Schemas.Dump(Schemas.Load(Order).ParseSchema("order"));
 
+			Assert.Null(xParser.ParseSchema("nope"));
 			Assert.Equal(strFresh, Schemas.Dump(xParser.ParseSchema("order")));
 			Assert.Equal(strFresh, Schemas.Dump(xParser.ParseSchema("order")));
 		}
