@@ -74,8 +74,7 @@ namespace TalroVel.MiForms.Schema
 		{
 			get
 			{
-				// When no use is given this returns 1, the same as required, even though a schema
-				// attribute with no use is optional.
+				// When no use is given the attribute is optional.
 				if (_bUseSpecified)
 				{
 					if (_bRequired)
@@ -84,7 +83,7 @@ namespace TalroVel.MiForms.Schema
 						return 0;
 				}
 				else
-					return 1;
+					return 0;
 			}
 			// Ignoring the assignment keeps MinOccurs derived from UseSpecified and Required
 			// alone, so code that sets occurrence limits on every Element has no effect on

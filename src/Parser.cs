@@ -364,7 +364,6 @@ namespace TalroVel.MiForms.Schema
 
 						if (a != null)
 						{
-							a.Name = xAttrs.Name;
 							a.XPath = xElement.XPath + "/@" + a.Name;
 							xElement.Elements.Add(a);
 							a.Parent = xElement;
@@ -390,7 +389,6 @@ namespace TalroVel.MiForms.Schema
 
 								// The walk result is not null-checked here, unlike the
 								// single-attribute path above.
-								a.Name = xAttrs.Name;
 								a.XPath = xElement.XPath + "/@" + a.Name;
 								xElement.Elements.Add(a);
 								a.Parent = xElement;
@@ -565,6 +563,13 @@ namespace TalroVel.MiForms.Schema
 				_xAllElements.Add(a);
 
 				a.SchemaObject = (System.Xml.Schema.XmlSchemaObject) xso;
+
+				// a prohibited attribute has no type, and is left out like an element with maxOccurs = 0
+				//
+				if (xa.Use == System.Xml.Schema.XmlSchemaUse.Prohibited)
+				{
+					return null;
+				}
 
 				// remember any default values that we find
 				//
@@ -890,8 +895,12 @@ namespace TalroVel.MiForms.Schema
 						// can be reused later by GetAttrs.
 						Attribute a = (Attribute) WalkElement(xAttribute, null, 0);
 
-						// store each attribute in order to the grouped attribute
-						attributes.Add(a);
+						// store each attribute in order to the grouped attribute; a prohibited one
+						// walks to null and is left out
+						if (a != null)
+						{
+							attributes.Add(a);
+						}
 					}
 
 					// save the collection of attributes connected with the name of the group
