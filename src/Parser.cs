@@ -1064,10 +1064,7 @@ namespace TalroVel.MiForms.Schema
 							else
 							{
 								// do the replacement here.
-								e.Parent.Elements.Remove(e);
-								// The choice is appended rather than put at the old index, so it
-								// moves to the end of the parent's child list.
-								e.Parent.Elements.Add(testChoice);
+								e.Parent.Elements[e.Parent.Elements.IndexOf(e)] = testChoice;
 
 								e.Parent = testChoice;
 							}
@@ -1150,11 +1147,18 @@ namespace TalroVel.MiForms.Schema
 							testChoice.Parent = e.Parent;
 							testChoice.Name = e.Name;
 
-							// do the replacement here.
-							e.Parent.Elements.Remove(e);
-							e.Parent.Elements.Add(testChoice);
+							// the root has no parent, as in the complex case above
+							if (e == xRootElement)
+							{
+								xRootElement = testChoice;
+							}
+							else
+							{
+								// do the replacement here.
+								e.Parent.Elements[e.Parent.Elements.IndexOf(e)] = testChoice;
 
-							e.Parent = testChoice;
+								e.Parent = testChoice;
+							}
 						}
 					}
 				} // end else if simpletype

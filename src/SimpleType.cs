@@ -703,6 +703,7 @@ namespace TalroVel.MiForms.Schema
 			// must not be null.
 			_xPatterns = (ArrayList)xtype._xPatterns.Clone();
 
+			_bDiscrete = xtype._bDiscrete;
 			_strMinInclusive = xtype._strMinInclusive;
 			_bMinInclusiveSpecified = xtype._bMinInclusiveSpecified;
 			_bMinInclusiveFixed = xtype._bMinInclusiveFixed;

@@ -12,8 +12,9 @@ namespace TalroVel.MiForms.Schema.Tests
 				"<xs:simpleType name=\"Code\"><xs:restriction base=\"xs:string\"><xs:enumeration value=\"a\"/><xs:enumeration value=\"b\"/><xs:enumeration value=\"c\"/><xs:pattern value=\"[a-c]\"/><xs:maxLength value=\"1\"/></xs:restriction></xs:simpleType>" +
 				"<xs:simpleType name=\"ShortCode\"><xs:restriction base=\"Code\"><xs:enumeration value=\"a\"/><xs:enumeration value=\"b\"/><xs:pattern value=\"a\"/><xs:pattern value=\"b\"/><xs:whiteSpace value=\"collapse\"/></xs:restriction></xs:simpleType>" +
 				"<xs:simpleType name=\"Count\"><xs:restriction base=\"xs:unsignedShort\"><xs:maxExclusive value=\"100\"/><xs:totalDigits value=\"2\"/></xs:restriction></xs:simpleType>" +
+				"<xs:simpleType name=\"SmallCount\"><xs:restriction base=\"Count\"><xs:minInclusive value=\"1\"/></xs:restriction></xs:simpleType>" +
 				"<xs:simpleType name=\"Codes\"><xs:list itemType=\"Code\"/></xs:simpleType>" +
-				"<xs:element name=\"box\"><xs:complexType><xs:sequence><xs:element name=\"code\" type=\"ShortCode\"/><xs:element name=\"count\" type=\"Count\"/><xs:element name=\"codes\" type=\"Codes\"/></xs:sequence></xs:complexType></xs:element>",
+				"<xs:element name=\"box\"><xs:complexType><xs:sequence><xs:element name=\"code\" type=\"ShortCode\"/><xs:element name=\"count\" type=\"SmallCount\"/><xs:element name=\"codes\" type=\"Codes\"/></xs:sequence></xs:complexType></xs:element>",
 				"box");
 
 			SimpleType xCode = (SimpleType) Schemas.Child(xBox, 0, 0).Type;
@@ -27,7 +28,8 @@ namespace TalroVel.MiForms.Schema.Tests
 
 			SimpleType xCount = (SimpleType) Schemas.Child(xBox, 0, 1).Type;
 			Assert.Equal("decimal", xCount.RootType);
-			Assert.Equal("0", xCount.MinInclusive);
+			Assert.True(xCount.Discrete);
+			Assert.Equal("1", xCount.MinInclusive);
 			Assert.Equal("65535", xCount.MaxInclusive);
 			Assert.Equal("100", xCount.MaxExclusive);
 			Assert.Equal(2, xCount.TotalDigits);
