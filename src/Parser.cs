@@ -1204,6 +1204,7 @@ namespace TalroVel.MiForms.Schema
 								for (int k = 0; k < xSubChoiceAsChoice.Choices.Count; k++)
 								{
 									xc.Choices.Add(xSubChoiceAsChoice.Choices[k]);
+									((Element) xSubChoiceAsChoice.Choices[k]).Parent = xc;
 								}
 
 								_xAllElements.Remove(xSubChoiceAsChoice);
@@ -1257,6 +1258,7 @@ namespace TalroVel.MiForms.Schema
 					cel = new Attribute();
 					((Attribute) cel).Use = ((Attribute) el).Use;
 					((Attribute) cel).UseSpecified = ((Attribute) el).UseSpecified;
+					((Attribute) cel).Required = ((Attribute) el).Required;
 				}
 				else
 				{
@@ -1269,13 +1271,7 @@ namespace TalroVel.MiForms.Schema
 				cel.MinOccurs = el.MinOccurs;
 				cel.MinOccursSpecified = el.MinOccursSpecified;
 				cel.Name = el.Name;
-				// The copy's path is built from the parent's XPath, so a parent that is a nested
-				// group gives its own path rather than the nearest element's.
-				cel.XPath = c.Parent.XPath + "/" + cel.Name;
-				if (cel.MaxOccurs > 1)
-				{
-					cel.XPath += "[]";
-				}
+				cel.XPath = el.XPath;
 				cel.SchemaObject = el.SchemaObject;
 					
 				c.Choices.Add(cel);
@@ -1303,7 +1299,8 @@ namespace TalroVel.MiForms.Schema
 						else
 						{
 							last.BaseType = (SimpleType) u.UnionChoices[i];
-							last.ResolveRestrictions();
+							// resolving the copy's type resolves the chain beneath it
+							((SimpleType) cel.Type).ResolveRestrictions();
 						}
 
 						walking = false;
@@ -1346,7 +1343,7 @@ namespace TalroVel.MiForms.Schema
 
 		private void HandleUnions()
 		{
-			// Elements.Remove and Add change the child lists, not _xAllElements, so the foreach
+			// Replacing an entry changes the child lists, not _xAllElements, so the foreach
 			// over the tracked list stays valid.
 			foreach (Element el in _xAllElements)
 			{
@@ -1357,8 +1354,7 @@ namespace TalroVel.MiForms.Schema
 
 					c.Parent = el.Parent;
 
-					el.Parent.Elements.Remove(el);
-					el.Parent.Elements.Add(c);
+					el.Parent.Elements[el.Parent.Elements.IndexOf(el)] = c;
 				}
 			}
 		}
