@@ -41,8 +41,7 @@ namespace TalroVel.MiForms.Schema.Tests
 			Assert.Equal("Shape", Schemas.Child(xBase, 2).Type.Name);
 
 			Choice xThing = (Choice) Schemas.Child(xSequence, 2);
-			Assert.Equal("Rock", ((Element) xThing.Choices[0]).Type.Name);
-			Assert.Equal(1, xThing.Choices.Count);
+			Assert.Equal("Rock", ((Element) Assert.Single(xThing.Choices)).Type.Name);
 
 			Choice xSize = (Choice) Schemas.Child(xSequence, 3);
 			Assert.Equal("SmallSize", ((Element) xSize.Choices[0]).Type.Name);
