@@ -28,6 +28,7 @@ namespace TalroVel.MiForms.Schema.Tests
 			Assert.Equal("/box/rru", xFirst.XPath);
 			SimpleType xType = (SimpleType) xFirst.Type;
 			Assert.Equal("decimal", xType.RootType);
+			Assert.True(xType.Discrete);
 			Assert.Equal("-2147483648", xType.MinInclusive);
 			Assert.Equal(new object[] { "[0-9-]+", "[0-9]+" }, xType.Patterns.ToArray());
 			Assert.Equal("date", ((SimpleType) Schemas.Child(xRru, 1).Type).RootType);
