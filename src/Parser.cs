@@ -530,12 +530,12 @@ namespace TalroVel.MiForms.Schema
 				{
 					// it's a complex type
 					//
-					WalkElement((System.Xml.Schema.XmlSchemaObject) xse.ElementType, e, depth + 1);
+					WalkElement(xse.ElementType, e, depth + 1);
 				}
 					// Even simple types are inlined into elements, so handle them too
 				else if (xse.ElementType as System.Xml.Schema.XmlSchemaSimpleType != null)
 				{
-					WalkElement((System.Xml.Schema.XmlSchemaObject) xse.ElementType, e, depth + 1);
+					WalkElement(xse.ElementType, e, depth + 1);
 				}
 					// if the element is derived from a builtin W3C type, that's the end of the line
 				else if (xse.ElementType != null)
@@ -615,7 +615,7 @@ namespace TalroVel.MiForms.Schema
 
 				if (xa.AttributeType as System.Xml.Schema.XmlSchemaSimpleType != null)
 				{
-					WalkElement((System.Xml.Schema.XmlSchemaObject) xa.AttributeType, a, depth + 1);
+					WalkElement(xa.AttributeType, a, depth + 1);
 				}
 				else
 				{
@@ -1397,7 +1397,7 @@ namespace TalroVel.MiForms.Schema
 						xRootElement = new Element();
 						_xAllElements.Add(xRootElement);
 						xRootElement.Name = xse.Name;
-						xRootElement.SchemaObject = (System.Xml.Schema.XmlSchemaObject) xse;
+						xRootElement.SchemaObject = xse;
 					}
 				}
 			}
